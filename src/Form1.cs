@@ -389,27 +389,27 @@ namespace websign
                 switch (i)
                 {
                     case 1:
-                        DwgCard.SetSimplexHeaderInfo("设计日期", strDate);
+                        c = DwgCard.SetSimplexHeaderInfo("设计日期", strDate);
                         DwgCard.SetImageOnHeader("c:\\0.bmp", "设计", 0, false);
                         break;
                     case 2:
-                        DwgCard.SetSimplexHeaderInfo("审核日期", strDate);
+                        c = DwgCard.SetSimplexHeaderInfo("审核日期", strDate);
                         DwgCard.SetImageOnHeader("c:\\0.bmp", "审核", 0, false);
                         break;
                     case 3:
-                        DwgCard.SetSimplexHeaderInfo("会签日期", strDate);
+                        c = DwgCard.SetSimplexHeaderInfo("会签日期", strDate);
                         DwgCard.SetImageOnHeader("c:\\0.bmp", "会签", 0, false);
                         break;
                     case 4:
-                        DwgCard.SetSimplexHeaderInfo("审核日期", strDate);
+                        c = DwgCard.SetSimplexHeaderInfo("审核日期", strDate);
                         DwgCard.SetImageOnHeader("c:\\0.bmp", "审核", 0, false);
                         break;
                     case 5:
-                        DwgCard.SetSimplexHeaderInfo("批准日期", strDate);
+                        c = DwgCard.SetSimplexHeaderInfo("批准日期", strDate);
                         DwgCard.SetImageOnHeader("c:\\0.bmp", "批准", 0, false);
                         break;
                     case 0:
-                        DwgCard.SetSimplexHeaderInfo("标审日期", strDate);
+                        c = DwgCard.SetSimplexHeaderInfo("标审日期", strDate);
                         DwgCard.SetImageOnHeader("c:\\0.bmp", "标审", 0, false);
                         break;
                     
@@ -419,7 +419,6 @@ namespace websign
             // The result is saved to a separate file, so the source drawing is not changed.
             d = DwgCard.SaveAsDwgDxfFile("c:\\test13.dwg", CaxaInfolib.CX_DWG_VER.DWGDXF_VER_2010, false, false, false);
 
-            // c is never set, so the reported text signing result is always False.
             String str = "hr打开文件:" + b+"\nhr1文字签名:" + c +"\n"+surface+"\n"+shape ;
 
             MessageBox.Show(str);

@@ -124,18 +124,19 @@ namespace websign
 
             try
             {
-                // With no arguments the tool exits before the log directory exists, so nothing is
-                // logged.
+                // With no arguments the debugging window Form1 is opened, and the tool exits when it
+                // is closed, before the log directory exists, so nothing is logged.
                 if (args.Length == 0)
                 {
+                    Application.Run(new Form1(args));
                     return;
                 }
-                // The remaining arguments are appended with no separator, so args "a" and "b.exb"
-                // give "ab.exb".
+                // The remaining arguments are joined with a space, rebuilding a path that was split
+                // at its spaces, so args "a" and "b.exb" give "a b.exb".
                 fileName = args[0];
                 for (int i = 1; i < args.Length; i++)
                 {
-                    fileName = fileName + args[i];
+                    fileName = fileName + " " + args[i];
                 }
             }
             catch
