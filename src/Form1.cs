@@ -219,7 +219,10 @@ namespace websign
                 if (File.Exists(fileName))
                 {
 
-                    EBCard.OpenFile(fileName);
+                    if (!EBCard.OpenFile(fileName))
+                    {
+                        return;
+                    }
                     EBCard.GetType();
                      CaxaInfolib.ICxDraftInfo CXDraftCard= (CaxaInfolib.ICxDraftInfo)EBCard;
                     CaxaInfolib.EXB_VER type;
@@ -266,6 +269,10 @@ namespace websign
                     isOk = EBCard.OpenFile(fileName);
 
                     logwrite("是否打开文件:" + isOk);
+                    if (!isOk)
+                    {
+                        return isOk;
+                    }
                      EBCard.GetType();
                      CaxaInfolib.ICxDraftInfo CXDraftCard = (CaxaInfolib.ICxDraftInfo)EBCard;
                     CaxaInfolib.EXB_VER type;
@@ -323,8 +330,8 @@ namespace websign
             {
                 logwrite("错误:" + ex.Message);
             }
-            // The result is false when the file does not exist or an exception occurred, otherwise
-            // it is the result of the save.
+            // The result is false when the file does not exist or does not open or an exception
+            // occurred, otherwise it is the result of the save.
             return isOk;
         }
 

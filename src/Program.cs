@@ -297,6 +297,10 @@ namespace websign
                 {
                     rvFlag = iebInfo.OpenFile(exbFileName);
                     logwrite("是否打开文件:" + rvFlag.ToString());
+                    if (!rvFlag)
+                    {
+                        return rvFlag;
+                    }
 
                         CaxaInfolib.CX_EXB_VER cVer = new CaxaInfolib.CX_EXB_VER();
                         iebInfo.GetType();
@@ -516,6 +520,8 @@ namespace websign
             // ending in a directory separator.
             string dwgpath = System.AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
             string tmplpath = "SignatureTemplate.txt";
+            try
+            {
             //即weblib里面的各个函数工具
             CaxaInfolib.IDWGInfo dwgInfo = null;
             dwgInfo = (CaxaInfolib.DWGInfo)Activator.CreateInstance(
@@ -538,6 +544,10 @@ namespace websign
                     // 打开DWG文件
                     result = dwgInfo.OpenFile(dwgFileName);
                     logwrite("打开文件："+result.ToString());
+                    if (!result)
+                    {
+                        return rvFlag;
+                    }
 
                     dwgInfo.GetType();
                     CaxaInfolib.ICxDwgInfo icxDwgInfo = null;
@@ -597,6 +607,11 @@ namespace websign
 
                     //打印保存结果
                         logwrite(rvFlag.ToString());
+            }
+            }
+            catch (Exception e)
+            {
+                logwrite("错误:" + e.Message);
             }
             return rvFlag;
         }

@@ -121,6 +121,12 @@ namespace WebSign.Tests
             Assert.Equal(@"{\W0.5^0.5;2026-12-16}", fields["批准日期"]);
             Assert.Equal("A-1", fields["图号"]);
             Assert.Equal("2007", fields["version"]);
+
+            // Without its SignXml file the drawing is left as it was, and the error is logged.
+            string unsigned = Drawing("e.dwg", "version=2007\n设计=\n");
+            Sign("d.xml", "", unsigned);
+            Assert.Equal("version=2007\n设计=\n", File.ReadAllText(unsigned));
+            Assert.Contains("错误:", File.ReadAllText(Path.Combine(app, "log", "signLog.txt")));
         }
 
         [Fact]
