@@ -231,7 +231,7 @@ namespace websign
                     type =(CaxaInfolib. EXB_VER )version;
                     // Same upgrade rule as in EBSignFile: versions below EXB_4 are saved as
                     // EXB_2009.
-                    if ((int)type < (int)CaxaInfolib.EXB_VER.EXB_4)
+                    if (type < CaxaInfolib.EXB_VER.EXB_4)
                     {
                         type = CaxaInfolib.EXB_VER.EXB_2009;
                     }
@@ -284,7 +284,7 @@ namespace websign
                     type = (CaxaInfolib.EXB_VER)version;
                     // Versions below EXB_4 are saved as EXB_2009, so an older drawing is upgraded
                     // when it is written back; newer versions keep their own format.
-                    if ((int)type < (int)CaxaInfolib.EXB_VER.EXB_4)
+                    if (type < CaxaInfolib.EXB_VER.EXB_4)
                     {
                         type = CaxaInfolib.EXB_VER.EXB_2009;
                     }

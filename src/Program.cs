@@ -310,9 +310,9 @@ namespace websign
                         tempInfo.GetFileVersion(exbFileName, out cVer);
                         CaxaInfolib.EXB_VER crtFileVer = new CaxaInfolib.EXB_VER();
                         crtFileVer = (CaxaInfolib.EXB_VER)cVer;
-                        // Files whose version number is below 4 are saved back as EXB_2009 rather
+                        // Files whose version is below EXB_4 are saved back as EXB_2009 rather
                         // than in their own version.
-                        if ((int)crtFileVer < 4)
+                        if (crtFileVer < CaxaInfolib.EXB_VER.EXB_4)
                         {
                             crtFileVer = CaxaInfolib.EXB_VER.EXB_2009;
                         }
