@@ -209,11 +209,9 @@ namespace websign
         #endregion
 
 
-        public void ebSigntest(string filename)
+        public void ebSigntest(string fileName)
         {
             CaxaInfolib.IEBInfo EBCard = new CaxaInfolib.EBInfo();
-            String fileName = filename;
-            String fileStr = "";
             try
             {
                 if (File.Exists(fileName))
@@ -257,7 +255,6 @@ namespace websign
         {
             bool isOk = false;
             CaxaInfolib.IEBInfo EBCard = new CaxaInfolib.EBInfo();
-            String fileName1 = fileName;
             String fileStr="";
            
 
@@ -382,12 +379,10 @@ namespace websign
             
            b= DwgCard.OpenFile("D:\\aaaa\\SR1103.dwg");
             DwgCard.GetType();
-            int dwgSurface;
-            String dwgshape;
-            DwgCard.GetHeaderInfo(out dwgSurface, out dwgshape);
-            int surface = dwgSurface;
-            String shape = dwgshape;
-            textBox3.Text = dwgshape;
+            int iCount;
+            String headerInfo;
+            DwgCard.GetHeaderInfo(out iCount, out headerInfo);
+            textBox3.Text = headerInfo;
             String strDate = "10-23";
             // The index order decides the field order: 标审 is written first as case 0, and 审核 is
             // written twice, at 2 and at 4.
@@ -426,7 +421,7 @@ namespace websign
             // The result is saved to a separate file, so the source drawing is not changed.
             d = DwgCard.SaveAsDwgDxfFile("c:\\test13.dwg", CaxaInfolib.CX_DWG_VER.DWGDXF_VER_2010, false, false, false);
 
-            String str = "hr打开文件:" + b+"\nhr1文字签名:" + c +"\n"+surface+"\n"+shape ;
+            String str = "hr打开文件:" + b+"\nhr1文字签名:" + c +"\n"+iCount+"\n"+headerInfo ;
 
             MessageBox.Show(str);
 

@@ -302,14 +302,13 @@ namespace websign
                         return rvFlag;
                     }
 
-                        CaxaInfolib.CX_EXB_VER cVer = new CaxaInfolib.CX_EXB_VER();
+                        CaxaInfolib.CX_EXB_VER cVer;
                         iebInfo.GetType();
                         // The same COM object is cast to a second interface to read the file
                         // version.
                         tempInfo = (CaxaInfolib.ICxDraftInfo)iebInfo;
                         tempInfo.GetFileVersion(exbFileName, out cVer);
-                        CaxaInfolib.EXB_VER crtFileVer = new CaxaInfolib.EXB_VER();
-                        crtFileVer = (CaxaInfolib.EXB_VER)cVer;
+                        CaxaInfolib.EXB_VER crtFileVer = (CaxaInfolib.EXB_VER)cVer;
                         // Files whose version is below EXB_4 are saved back as EXB_2009 rather
                         // than in their own version.
                         if (crtFileVer < CaxaInfolib.EXB_VER.EXB_4)
@@ -552,7 +551,7 @@ namespace websign
                     dwgInfo.GetType();
                     CaxaInfolib.ICxDwgInfo icxDwgInfo = null;
                     icxDwgInfo = (CaxaInfolib.ICxDwgInfo)dwgInfo;
-                    CaxaInfolib.CX_DWG_VER dwgVersion = new CaxaInfolib.CX_DWG_VER();
+                    CaxaInfolib.CX_DWG_VER dwgVersion;
                     dwgInfo.GetType();
                     // The version read here is passed back to the save, so the file keeps its
                     // format.
