@@ -44,7 +44,7 @@ namespace websign
             this.capp.TabIndex = 3;
             this.capp.Text = "cxp";
             this.capp.UseVisualStyleBackColor = true;
-            this.capp.Click += new System.EventHandler(this.button4_Click);
+            this.capp.Click += new System.EventHandler(this.capp_Click);
             // 
             // textBox1
             // 

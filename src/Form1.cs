@@ -55,7 +55,7 @@ namespace websign
         }
 
         //签名CAPP创建工艺卡片
-        private void button4_Click(object sender, EventArgs e)
+        private void capp_Click(object sender, EventArgs e)
         {
             CaxaCappInfolib.ICAPPXmlInfo CappCard = null;
             CaxaCappInfolib.ICAPPInfo m_CappCard = new CaxaCappInfolib.CAPPInfo();

@@ -88,7 +88,7 @@ namespace WebSign.Tests
             File.WriteAllText(@"c:\ca.jpg", "picture");
             using (Form1 form = new Form1(new string[0]))
             {
-                Call(form, "button4_Click", form, EventArgs.Empty);
+                Call(form, "capp_Click", form, EventArgs.Empty);
             }
             Assert.Equal("审核,1=image:c:\\ca.jpg\n审核日期,1=呜啦啦啦\n", File.ReadAllText(@"c:\s.cxp"));
         }
